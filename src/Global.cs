@@ -108,6 +108,8 @@ public class Global : UnityEngine.MonoBehaviour
     void Awake ()
     {
         self = this;
+        score = 0;
+        scores = new float[8];
         scoreText = GetComponent<UnityEngine.TextMesh>();
         // Tentacle sprites load from Resources paths "o<ring>/t<num>", with ring 1-8 and num 1-4,
         // stored 0-based.
@@ -154,8 +156,7 @@ public class Global : UnityEngine.MonoBehaviour
     float bombtime = 0;
 
     void Update () {
-        // Reloading scene 0 restarts everything except the static score and scores, which keep
-        // their values.
+        // Reloading scene 0 restarts everything; Awake sets the static score and scores back to 0.
         if (UnityEngine.Input.GetKey(UnityEngine.KeyCode.Escape) && gameover)
         {
             UnityEngine.Application.LoadLevel(0);
