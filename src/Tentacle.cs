@@ -57,10 +57,10 @@ public class Tentacle : UnityEngine.MonoBehaviour
                 StartCoroutine(Down());
             }
         }
-        else
+        else if (transform.localPosition.y > y)
         {
-            // After game over this runs every frame, restarting Down so every tentacle sinks back
-            // and stays down.
+            // After game over this runs every frame while the tentacle is above its resting height,
+            // restarting Down so it sinks back; at rest it is left alone and keeps its sprite.
             StopAllCoroutines();
             StartCoroutine(Down());
         }

@@ -190,6 +190,9 @@ public class GameTests
     public void GameOverShowsTheKeyboardTotalsAndStopsScoring()
     {
         NewRound();
+        var tentacle = Find("tentacle2").transform;
+        var rest = tentacle.localPosition.y;
+        Play("12 Alpha2");
         Global.scores = new float[] { 1, 2, 4, 8, 16, 32, 64, 128 };
         Spawn(Global.self.Bomb);
         Play("hit Bomb(Clone) wave1");
@@ -201,6 +204,11 @@ public class GameTests
         Spawn(Global.self.Seagull);
         Play("hit Seagull(Clone) wave1");
         Assert.Equal(0, Global.score);
+        Play("30 Alpha2");
+        Assert.InRange(tentacle.localPosition.y, rest - 0.2f, rest);
+        var flip = tentacle.localScale.x;
+        Play("1 Alpha2");
+        Assert.Equal(flip, tentacle.localScale.x);
     }
 
     [Fact]
