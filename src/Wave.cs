@@ -5,19 +5,19 @@ public class Wave : UnityEngine.MonoBehaviour
 
     /// <summary>
     /// Scores 5 only while the wave should be pressed: a key-down while it rises or a key-up while
-    /// it falls. The name keyUp is the reverse of how Tentacle passes it (true on press).
+    /// it falls.
     /// </summary>
-    public void Key(bool keyUp,int player)
+    public void Key(bool keyDown,int player)
     {
         if (ShouldPress)
         {
-            if (GoingUp && keyUp)
+            if (GoingUp && keyDown)
             {
                 Global.score += 5;
                 Global.scores[player - 1] += 5;
             }
 
-            if (!GoingUp && !keyUp)
+            if (!GoingUp && !keyDown)
             {
                 Global.score += 5;
                 Global.scores[player - 1] += 5;
