@@ -40,7 +40,7 @@ public class Water : UnityEngine.MonoBehaviour
             }
             // Counts half-periods of the sine; every 4*skip-th one is flattened and cannot be
             // scored, e.g. skip 1 silences one in four.
-            if ((int)(UnityEngine.Mathf.Abs((W + x) / ease/3.1415927f))%(4*skip) == 0)
+            if ((int)(UnityEngine.Mathf.Abs((W + x) / ease/UnityEngine.Mathf.PI))%(4*skip) == 0)
             {
                 w.ShouldPress = false;
                 y /= downLoss;

@@ -45,6 +45,7 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float PI = (float)System.Math.PI;
         public static float Sin(float f) => (float)System.Math.Sin(f);
         public static float Abs(float f) => System.Math.Abs(f);
     }
