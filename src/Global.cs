@@ -131,10 +131,10 @@ public class Global : UnityEngine.MonoBehaviour
     /// </summary>
     void ThrowSide(Throwable o, float side)
     {
-        var task = UnityEngine.Object.Instantiate(o, new UnityEngine.Vector3(side * 11, UnityEngine.Random.Range(9f, 12f), 2), UnityEngine.Quaternion.identity) as Throwable;
-        task.transform.localScale = new UnityEngine.Vector3(side*1.5f,1.5f,1);
-        task.GetComponent<UnityEngine.Rigidbody2D>().AddForce(new UnityEngine.Vector2(-UnityEngine.Random.Range(2500f, 4000f) * side, UnityEngine.Random.Range(1000f, 3000f)));
-        task.GetComponent<UnityEngine.Rigidbody2D>().AddTorque(side * 200);
+        var thrown = UnityEngine.Object.Instantiate(o, new UnityEngine.Vector3(side * 11, UnityEngine.Random.Range(9f, 12f), 2), UnityEngine.Quaternion.identity) as Throwable;
+        thrown.transform.localScale = new UnityEngine.Vector3(side*1.5f,1.5f,1);
+        thrown.GetComponent<UnityEngine.Rigidbody2D>().AddForce(new UnityEngine.Vector2(-UnityEngine.Random.Range(2500f, 4000f) * side, UnityEngine.Random.Range(1000f, 3000f)));
+        thrown.GetComponent<UnityEngine.Rigidbody2D>().AddTorque(side * 200);
     }
 
     /// <summary>
@@ -144,9 +144,9 @@ public class Global : UnityEngine.MonoBehaviour
     void SpawnDown(Throwable o)
     {
         var side = UnityEngine.Random.Range(0, 2) == 0 ? -1 : 1;
-        var task = UnityEngine.Object.Instantiate(o, new UnityEngine.Vector3(UnityEngine.Random.Range(-5.5f, 5.5f), 1.8f, UnityEngine.Random.Range(0.5f, 3.55f)), UnityEngine.Quaternion.identity) as Throwable;
-        task.GetComponent<UnityEngine.Rigidbody2D>().AddForce(new UnityEngine.Vector2(UnityEngine.Random.Range(100f, 300f) * side, UnityEngine.Random.Range(1000f, 2000f)));
-        task.GetComponent<UnityEngine.Rigidbody2D>().AddTorque(UnityEngine.Random.Range(-1f, 1f) * 200);
+        var thrown = UnityEngine.Object.Instantiate(o, new UnityEngine.Vector3(UnityEngine.Random.Range(-5.5f, 5.5f), 1.8f, UnityEngine.Random.Range(0.5f, 3.55f)), UnityEngine.Quaternion.identity) as Throwable;
+        thrown.GetComponent<UnityEngine.Rigidbody2D>().AddForce(new UnityEngine.Vector2(UnityEngine.Random.Range(100f, 300f) * side, UnityEngine.Random.Range(1000f, 2000f)));
+        thrown.GetComponent<UnityEngine.Rigidbody2D>().AddTorque(UnityEngine.Random.Range(-1f, 1f) * 200);
     }
 
     public bool started = false;
